@@ -1,0 +1,8 @@
+namespace TELROLIA.API.Model
+{
+    class KarmozdModel
+    {
+        public string KarmozBank { set; get; }
+        public string KarmozFinn { set; get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace TELROLIA.Interface
+{
+    public interface ICloseApp
+    {
+        void CloseApp();
+    }
+}

@@ -1,0 +1,9 @@
+using Android.Content;
+
+namespace TELROLIA.Interface
+{
+    public interface IOnActivityResultInterface
+    {
+        (string, Intent) GetOnActivityResult();
+    }
+}

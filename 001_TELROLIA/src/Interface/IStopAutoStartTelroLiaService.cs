@@ -1,0 +1,7 @@
+namespace TELROLIA.Interface
+{
+    public interface IStopAutoStartTelroLiaService
+    {
+        void StopAutoStartTelroLiaService();
+    }
+}

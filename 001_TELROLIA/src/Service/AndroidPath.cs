@@ -1,0 +1,16 @@
+using System.CodeDom.Compiler;
+using Android.OS;
+
+namespace TELROLIA.Service
+{
+    static class AndroidPath
+    {
+        internal static string IsPath(string fileName)
+        {
+            // SDK 31 and later write into the shared Download folder; older versions prefix
+            // Android/data.
+            if ((int)Build.VERSION.SdkInt >= 31) return "/storage/emulated/0/Download/" + fileName;
+            return "/storage/emulated/0/Android/data/" + fileName;
+        }
+    }
+}

@@ -1,0 +1,138 @@
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using TELROLIA.Interface;
+using TELROLIA.Service;
+
+namespace TELROLIA.View
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class LoginView : Xamarin.CommunityToolkit.UI.Views.Popup
+    {
+        readonly bool _job;
+
+        /// <summary>
+        /// When job is true the popup guards app exit, otherwise the setup screen.
+        /// </summary>
+        public LoginView(bool job)
+        {
+            InitializeComponent();
+
+            _job = job;
+
+            // The exit mode takes a 3-digit PIN and the setup mode a 6-digit one; MaxLength
+            // matches the exact length that PasswordValidation requires.
+            if (_job)
+            {
+                Message_Label.Text = "برای خروج لطفا رمز عبور را وارد کنید";
+                Login.Text         = "خروج";
+                Password_Entry.MaxLength = 3;
+            }
+            else
+            {
+                Password_Entry.MaxLength = 6;
+            }
+        }
+
+        private void Password_Entry_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            // Login stays disabled until the text has exactly the required length, so Loogin only
+            // sees full-length input.
+            if (PasswordValidation(Password_Entry.Text.ToString()))
+            {
+                Login.IsEnabled = true;
+            }
+            else
+            {
+                Login.IsEnabled = false;
+            }
+        }
+
+        [Obsolete]
+        private async void Login_Clicked(object sender, EventArgs e)
+        {
+            if (_job)
+            {
+                if (Loogin(Password_Entry.Text.ToString()))
+                {
+                    // The popup is dismissed before closing the app or opening the setup page, so
+                    // it does not remain over the next screen.
+                    Dismiss(null);
+
+                    DependencyService.Get<ICloseApp>().CloseApp();
+                }
+                else
+                {
+                    await Toast.ShowToast("رمز عبور اشتباه است", 2, sender);
+                }
+            }
+            else
+            {
+                if (Loogin(Password_Entry.Text.ToString()))
+                {
+                    Dismiss(null);
+
+                    await App.Navigation2.PushAsync(new ConfigView());
+                }
+                else
+                {
+                    await Toast.ShowToast("رمز عبور اشتباه است", 2, sender);
+                }
+            }
+        }
+
+        private void Cancel_Clicked(object sender, EventArgs e)
+        {
+            Dismiss(null);
+        }
+
+        internal bool PasswordValidation(string password)
+        {
+            if (_job)
+            {
+                if (password.Length.Equals(3))
+                {
+                    return true;
+                }
+                else
+                {
+                    return false;
+                }
+            }
+
+            if (password.Length.Equals(6))
+            {
+                return true;
+            }
+            else
+            {
+                return false;
+            }
+        }
+
+        internal bool Loogin(string password)
+        {
+            if (_job)
+            {
+                if (password.Equals("217"))
+                {
+                    return true;
+                }
+                else
+                {
+                    return false;
+                }
+            }
+
+
+            if (password.Equals("217882"))
+            {
+                return true;
+            }
+            else
+            {
+                return false;
+            }
+        }
+    }
+}
