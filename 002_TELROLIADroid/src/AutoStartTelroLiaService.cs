@@ -1,8 +1,6 @@
 using Android.App;
 using Android.Content;
 using Android.OS;
-using Android.Views;
-using Android.Widget;
 using System;
 using Java.Lang;
 using System.Timers;

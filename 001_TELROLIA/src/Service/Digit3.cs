@@ -62,7 +62,7 @@ namespace TELROLIA.Service
 
     public static class Numeric
     {
-        public static bool IsNumeric(string number)
+        public static bool IsNumeric(this string number)
         {
             number = number.Trim();
             if (number.Length == 0)
