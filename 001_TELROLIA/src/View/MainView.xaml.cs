@@ -409,6 +409,7 @@ namespace TELROLIA.View
         private void Cancel()
         {
             Confirm_Button.IsVisible = true;
+            Asnad_ImageButton.IsVisible = true;
             Config_ImageButton.IsVisible = true;
             Power_ImageButton.IsVisible = true;
             Search_ImageButton2.IsVisible = false;
