@@ -88,17 +88,17 @@ namespace Xamarin.Forms.Platform.Android
         protected void LoadApplication(Application application)
         {
             Application = application;
-            // As the renderers do: a page that comes on screen appears, the one it covers disappears.
+            // As the renderers do: a page that comes on screen gets its platform and appears, the one it covers disappears.
             Page Top(NavigationPage navigation, int depth) => ((INavigationPageController)navigation).Peek(depth);
-            void Watch(Page page)
+            void Show(Page page) { page.IsPlatformEnabled = true; page.SendAppearing(); }
+            if (application.MainPage is NavigationPage navigation)
             {
-                if (page is not NavigationPage navigation) return;
                 var controller = (INavigationPageController)navigation;
-                controller.PushRequested += (s, e) => { var covered = Top(navigation, 1); Looper.Post(() => { covered?.SendDisappearing(); e.Page.SendAppearing(); }); };
-                controller.PopRequested += (s, e) => { var uncovered = Top(navigation, 1); Looper.Post(() => { e.Page.SendDisappearing(); uncovered?.SendAppearing(); }); };
+                controller.PushRequested += (s, e) => { var covered = Top(navigation, 1); Looper.Post(() => { covered?.SendDisappearing(); Show(e.Page); }); };
+                controller.PopRequested += (s, e) => { var uncovered = Top(navigation, 1); Looper.Post(() => { e.Page.SendDisappearing(); Show(uncovered); }); };
+                navigation.CurrentPage.IsPlatformEnabled = true;
             }
-            Watch(application.MainPage);
-            Looper.Post(() => application.MainPage?.SendAppearing());
+            Looper.Post(() => Show(application.MainPage));
         }
 
         // Xamarin.Forms on Android: create then start sends Start, pause then stop sends Sleep, restart then start sends Resume.
@@ -118,7 +118,13 @@ namespace Xamarin.Forms.Platform.Android
         protected override void OnPause() => Change(Lifecycle.OnPause);
         protected override void OnStop() => Change(Lifecycle.OnStop);
         protected override void OnRestart() => Change(Lifecycle.OnRestart);
-        protected override void OnDestroy() => Change(Lifecycle.OnDestroy);
+        // The window goes, and the popups and alerts on it with it.
+        protected override void OnDestroy()
+        {
+            Change(Lifecycle.OnDestroy);
+            Xamarin.CommunityToolkit.UI.Views.Popup.Shown.Clear();
+            Screen.Alerts.Clear();
+        }
 
         public override void OnBackPressed()
         {
