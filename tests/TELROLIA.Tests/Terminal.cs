@@ -20,12 +20,14 @@ namespace TELROLIA.Tests
     public class TerminalFixture : IDisposable
     {
         public readonly int ServerPort = FundServer.FreePort(), ReaderPort = FundServer.FreePort();
-        readonly string state = Path.Combine(Path.GetTempPath(), "telrolia-tests", "state.json");
+        static readonly string folder = Path.Combine(Path.GetTempPath(), "telrolia-tests");
+        readonly string state = Path.Combine(folder, "state.json");
         WebApplication server;
 
         public TerminalFixture()
         {
-            if (File.Exists(state)) File.Delete(state);
+            if (Directory.Exists(folder)) Directory.Delete(folder, true);
+            Environment.SetEnvironmentVariable("TERMINAL_PRINTER_DIR", Path.Combine(folder, "printer"));
             server = FundServer.Start(ServerPort, state);
             Terminal.Boot($"http://127.0.0.1:{ReaderPort}/");
         }
@@ -37,6 +39,7 @@ namespace TELROLIA.Tests
         {
             StopServer();
             TerminalTest.ClearFiles();
+            Directory.Delete(folder, true);
         }
     }
 
@@ -54,6 +57,7 @@ namespace TELROLIA.Tests
         }
 
         // Opens the app afresh; configured for the test server with the session expired, so the first lookup logs in.
+        // A configured MainView shows the fund's name once it has appeared, ready for input.
         protected void Open(int posType = 0, bool configured = true)
         {
             ClearFiles();
@@ -65,7 +69,7 @@ namespace TELROLIA.Tests
             Os.NetworkOn = true;
             while (Looper.Invoke(() => Os.Top) is Activity top) { top.Finish(); Thread.Sleep(50); }
             Do("launch");
-            Shows("MainView");
+            Shows(configured ? "Name_Label: صندوق نمونه" : "MainView");
         }
 
         protected static void Do(params string[] commands)
@@ -76,7 +80,7 @@ namespace TELROLIA.Tests
         protected static string Shows(string text, double seconds = 15)
         {
             var screen = Screen.WaitFor(text, seconds);
-            Assert.Contains(text, screen);
+            Assert.True(screen.Contains(text), $"Not shown: {text}\n{screen}");
             return screen;
         }
 
