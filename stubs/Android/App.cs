@@ -28,7 +28,6 @@ namespace Android.App
         internal Intent ResultData;
 
         public Intent Intent { get; set; }
-        public bool IsFinishing { get; internal set; }
 
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         protected virtual void OnStart() { }
@@ -79,7 +78,6 @@ namespace Android.App
         public string Name { get; set; }
         public string Label { get; set; }
         public bool MainLauncher { get; set; }
-        public bool Exported { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -11,7 +11,7 @@ namespace Android.Content
         public virtual string PackageName { get; internal set; }
         public virtual PM.PackageManager PackageManager => Os.PackageManager;
 
-        public virtual ComponentName StartService(Intent service) => Os.StartService(this, service);
+        public virtual ComponentName StartService(Intent service) => Os.StartService(service);
         public virtual bool StopService(Intent name) => Os.StopService(name);
         public virtual void StartActivity(Intent intent) => Os.StartActivity(intent, null, -1);
     }
@@ -73,17 +73,13 @@ namespace Android.Content.PM
 {
     public enum PackageInfoFlags { MatchDefaultOnly = 0x10000 }
 
-    public class ResolveInfo
-    {
-        internal ResolveInfo(Type activity) { Activity = activity; }
-        internal Type Activity { get; }
-    }
+    public class ResolveInfo { }
 
     public class PackageManager
     {
         public virtual Intent GetLaunchIntentForPackage(string packageName) => Os.LaunchIntent(packageName);
 
         public virtual IList<ResolveInfo> QueryIntentActivities(Intent intent, PackageInfoFlags flags)
-            => Os.Resolve(intent).ConvertAll(type => new ResolveInfo(type));
+            => Os.Resolve(intent).ConvertAll(type => new ResolveInfo());
     }
 }

@@ -22,6 +22,5 @@ namespace Android.OS
 
         public string GetString(string key) => Values.TryGetValue(key, out var value) ? value as string : null;
         public int GetInt(string key, int defaultValue) => Values.TryGetValue(key, out var value) && value is int i ? i : defaultValue;
-        public void PutString(string key, string value) => Values[key] = value;
     }
 }

@@ -131,7 +131,6 @@ namespace Android.Host
         // Finishes an activity: it pauses, its caller gets the result and comes back, then it stops and is destroyed.
         internal static void Finish(Activity activity)
         {
-            activity.IsFinishing = true;
             Looper.Post(() =>
             {
                 if (!stack.Contains(activity)) return;
@@ -154,7 +153,7 @@ namespace Android.Host
 
         internal static bool IsForeground(string packageName) => Top?.Now == Activity.State.Resumed && Top.PackageName == packageName;
 
-        internal static ComponentName StartService(Context context, Intent intent)
+        internal static ComponentName StartService(Intent intent)
         {
             var type = Resolve(intent).First(t => t.IsSubclassOf(typeof(Service)));
             Looper.Post(() =>
