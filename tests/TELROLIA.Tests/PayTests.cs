@@ -24,6 +24,13 @@ namespace TELROLIA.Tests
             Shows(cardApp);
         }
 
+        // Leaves the receipt, so that its 30-second timer does not bring a MainView over a later test.
+        static void Exit()
+        {
+            Do("tap خروج");
+            Shows("Confirm_Button");
+        }
+
         [Theory]
         [InlineData(0, "100200", "PMD card payment: 105000 rials", 100000)]
         [InlineData(1, "600100", "Saman card payment: 1010000 rials", -1000000)]
@@ -38,6 +45,7 @@ namespace TELROLIA.Tests
             Assert.Contains($"label: {System.Math.Abs(moved):#,0}", receipt);
             Assert.Contains("label: " + account, receipt);
             Assert.Equal(before + moved, Owed(long.Parse(account)));
+            Exit();
         }
 
         [Fact]
@@ -106,6 +114,7 @@ namespace TELROLIA.Tests
             Shows("label: ثبت:");
             Assert.Equal(before + 40000, Owed(100200));
             Assert.False(File.Exists(FilePath(".Pay")));
+            Exit();
         }
 
         [Fact]
