@@ -1,4 +1,4 @@
-// Draws a payment receipt as a PNG for the terminal's printer, as the fund's WebApi/ImageResid does.
+// Part of the fund's server stand-in: draws a payment receipt as a PNG for the terminal's printer, as WebApi/ImageResid does.
 using System.Text;
 using System.Text.RegularExpressions;
 using SkiaSharp;

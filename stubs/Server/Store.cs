@@ -1,4 +1,4 @@
-// The fund's data (users, customers, accounts, loans, orders) and the MobileBank commands run on it, kept in a state file.
+// Part of the fund's server stand-in: its data (users, customers, accounts, loans, orders) and the MobileBank commands run on it, kept in a state file.
 using System.Globalization;
 using System.Text.Encodings.Web;
 using System.Text.Json;
