@@ -20,9 +20,9 @@ public static class Receipt
         };
         // The label stands on the right; its value on the left, or on the next line when both do not fit.
         var lines = new List<(string Right, string Left)>();
-        foreach (var (label, value) in rows)
+        foreach (var (l, value) in rows)
         {
-            string l = label, v = value ?? "";
+            var v = value ?? "";
             if (font.MeasureText(l) + font.MeasureText(v) + 16 <= Width - 2 * Margin) lines.Add((l, v));
             else { lines.Add((l, "")); lines.Add((v, "")); }
         }
