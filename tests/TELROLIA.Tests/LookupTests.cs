@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using Android.Host;
 using Xunit;
@@ -16,9 +17,9 @@ namespace TELROLIA.Tests
             Shows("ConfigView");
         }
 
-        void Fill(string user, string password)
+        void Fill(string user, string password, int? port = null)
         {
-            Do("type Server_Entry 127.0.0.1", "type port_Entry " + Fixture.ServerPort, "type UserName_Entry " + user, "type Password_Entry " + password,
+            Do("type Server_Entry 127.0.0.1", "type port_Entry " + (port ?? Fixture.ServerPort), "type UserName_Entry " + user, "type Password_Entry " + password,
                 "type POS_Entry 1", "type Name_Entry صندوق آزمایشی", "pick PosType 2", "type PosAddress ws://127.0.0.1:" + Fixture.ReaderPort, "tap ذخیره");
         }
 
@@ -46,10 +47,18 @@ namespace TELROLIA.Tests
         {
             Open(configured: false);
             OpenConfigView();
+            Assert.Contains("PosType: [0:SSZT] 1:Saman", Screen.Text);
+            Assert.Contains("PosAddress: [ws://127.0.0.1:1372]", Screen.Text);
             Do("tap ذخیره");
             Shows("toast: لطفا آدرس سرور را وارد کنید");
             Fill("operator", "9999");
             Shows("toast: نام کاربری یا رمز عبور اشتباه است");
+            var (silent, port) = Silent();
+            var watch = Stopwatch.StartNew();
+            Fill("operator", "1234", port);
+            Assert.True(watch.Elapsed.TotalSeconds < 3, "the screen waited for the server");
+            Shows("toast: آدرس سرور / پورت اشتباه است");
+            silent.Stop();
             Assert.False(File.Exists(FilePath(".Config")));
         }
 
@@ -103,6 +112,13 @@ namespace TELROLIA.Tests
             Shows("toast: شماره حساب مقصد را وارد کنید");
             LookUp("0912000000");
             Shows("toast: حسابی با شماره موبایل / کد ملی وارد شده یافت نشد");
+            var (silent, port) = Silent();
+            View.MainView.POSConfig[1] = port.ToString();
+            var watch = Stopwatch.StartNew();
+            LookUp("100100");
+            Assert.True(watch.Elapsed.TotalSeconds < 3, "the screen waited for the server");
+            Shows("toast: Value cannot be null");
+            silent.Stop();
         }
     }
 }

@@ -60,6 +60,9 @@ namespace TELROLIA.Tests
             Shows("toast: حداقل مبلغ 10,000 ریال میباشد");
             Do("type Amount_Entry 99000000", "tap پرداخت");
             Shows("toast: مبلغ وارد شده بیشتر از مانده وام");
+            Fixture.StopServer();
+            try { Do("type Amount_Entry 50000", "tap پرداخت"); Shows("toast: Value cannot be null"); }
+            finally { Fixture.StartServer(); }
         }
 
         [Fact]

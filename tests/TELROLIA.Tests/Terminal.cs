@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
 using System.Text;
 using System.Text.Json;
 using System.Threading;
@@ -82,6 +84,14 @@ namespace TELROLIA.Tests
             var screen = Screen.WaitFor(text, seconds);
             Assert.True(screen.Contains(text), $"Not shown: {text}\n{screen}");
             return screen;
+        }
+
+        // A server that takes connections and never answers; its port.
+        protected static (TcpListener, int) Silent()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            return (listener, ((IPEndPoint)listener.LocalEndpoint).Port);
         }
 
         protected void LookUp(string number)

@@ -128,11 +128,12 @@ namespace TELROLIA.View
 
             // The call is run on a pool thread and waited for at most 7 seconds; on timeout the
             // outcome is replaced, though the request itself is not cancelled.
-            var result = Task.Run(async () =>
+            var post = Task.Run(async () =>
             {
                 return configGet = await Service.PostConfigAsync(server, port, userName, password, pos);
 
-            }).Wait(TimeSpan.FromSeconds(7));
+            });
+            var result = await Task.WhenAny(post, Task.Delay(TimeSpan.FromSeconds(7))) == post;
 
             // A timeout is reported as a wrong server address or port, and this message becomes
             // Result so the caller sees it as a failure.

@@ -76,6 +76,7 @@ namespace TELROLIA.View
                 else { PosType.SelectedIndex =0 ; }
                 if(string.IsNullOrEmpty(PosAddress.Text)) { PosAddress.Text = "ws://127.0.0.1:1372"; }
             }
+            else { PosType.SelectedIndex = 0; PosAddress.Text = "ws://127.0.0.1:1372"; }
         }
       
         private async Task<bool> Internet()

@@ -277,7 +277,10 @@ namespace TELROLIA.View
                         Date_Entry.Text = date;
                     }
                     else
+                    {
+                        SearchView.SearchResult = null;
                         return false;
+                    }
                 }
 
                 AAccountName = SearchView.SearchResult.CustName + " (" + SearchView.SearchResult.AccName + ")";
@@ -350,8 +353,8 @@ namespace TELROLIA.View
                         else
                         {
                             ConfigService config = new ConfigService();
-                            await config.PostConfig(POSConfig[0].ToString(), POSConfig[1].ToString(), POSConfig[2].ToString(), POSConfig[3].ToString(), POSConfig[4].ToString(), POSConfig[5].ToString(), POSConfig[6].ToString(), POSConfig[7].ToString(), POSConfig[8].ToString(), this);
-                            await this.PostSearch();
+                            if (await config.PostConfig(POSConfig[0].ToString(), POSConfig[1].ToString(), POSConfig[2].ToString(), POSConfig[3].ToString(), POSConfig[4].ToString(), POSConfig[5].ToString(), POSConfig[6].ToString(), POSConfig[7].ToString(), POSConfig[8].ToString(), this))
+                                await this.PostSearch();
 
                         }
                     }

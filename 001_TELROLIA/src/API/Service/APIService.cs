@@ -28,7 +28,7 @@ namespace TELROLIA.API.Service
             {
                 try
                 {
-                    var httpClient = new HttpClient { BaseAddress = new Uri(string.Format("http://{0}:{1}/api/MobileApi/", POSConfig[0], POSConfig[1])) };
+                    using var httpClient = new HttpClient { BaseAddress = new Uri(string.Format("http://{0}:{1}/api/MobileApi/", POSConfig[0], POSConfig[1])) };
                     httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Result.Item2[0].ToString());
 
                     APIModel = new APIModel
@@ -48,10 +48,10 @@ namespace TELROLIA.API.Service
 
 
 #pragma warning disable CS0618 // Type or member is obsolete
-                    Task.Run(hh).Wait(TimeSpan.FromSeconds(9));
+                    await Task.WhenAny(Task.Run(hh), Task.Delay(TimeSpan.FromSeconds(9)));
 #pragma warning restore CS0618 // Type or member is obsolete
 
-                    APIModel._String = Json.Content.ReadAsStringAsync().Result.ToString();
+                    APIModel._String = Json?.Content.ReadAsStringAsync().Result.ToString();
 
                     if (APIModel._String != null)
                     {
@@ -72,7 +72,7 @@ namespace TELROLIA.API.Service
                         };
                     }
                 }
-                catch (Java.Lang.Exception ex)
+                catch (Exception ex)
                 {
                     APIResult = null;
                     APIResult = new APIResult
@@ -90,7 +90,7 @@ namespace TELROLIA.API.Service
         public static async Task<string> APIgetResidImage(string title, string PosType, string accountNo, string Amount, string Name, string Date, string Time, string RozId, string TraceNo, string RefNo)
         {
             var Result = StreamService.Reader("Result");
-            var httpClient = new HttpClient();
+            using var httpClient = new HttpClient();
             httpClient.BaseAddress = new Uri(string.Format("http://{0}:{1}/WebApi/", POSConfig[0], POSConfig[1]));
             httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", Result.Item2[0].ToString());
 

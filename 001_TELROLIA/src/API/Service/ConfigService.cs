@@ -12,7 +12,7 @@ namespace TELROLIA.API.Service
         internal async Task<ConfigGetModel> PostConfigAsync(string server, string port, string user, string password, string pos)
         {
             ConfigGetModel ConfigGetModel;
-            HttpClient httpClient = new HttpClient();
+            using HttpClient httpClient = new HttpClient();
             try
             {
                 httpClient.BaseAddress = new Uri("http://" + server + ":" + port + "/api/MobileApi/");

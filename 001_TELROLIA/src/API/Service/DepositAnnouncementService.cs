@@ -60,9 +60,9 @@ namespace TELROLIA.API.Service
         internal async static Task<string> getKarmozdModel(Int32 CommandNo, long AccountNo, string Param1)
         {
             var APIResultPost = await APIService.APIPost(CommandNo, AccountNo, Param1);
-            var KarmozdModel = JsonConvert.DeserializeObject<ObservableCollection<KarmozdModel>>(APIResultPost._String);
+            var KarmozdModel = JsonConvert.DeserializeObject<ObservableCollection<KarmozdModel>>(APIResultPost?._String ?? "");
 
-            return KarmozdModel[0].KarmozBank;
+            return KarmozdModel?[0].KarmozBank;
         }
         #endregion
     }
