@@ -1,4 +1,9 @@
+using System;
 using System.Collections;
+using System.Net;
+using System.Net.WebSockets;
+using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
@@ -33,6 +38,27 @@ namespace TELROLIA.Tests
             Assert.False(string.IsNullOrEmpty(sale.TN));
             Assert.Null(sale.GI);
             Assert.Equal("100000", App.Amount);
+        }
+
+        [Fact]
+        public async Task A_long_reply_in_two_frames_is_read_whole()
+        {
+            var port = FundServer.FreePort();
+            var listener = new HttpListener();
+            listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+            listener.Start();
+            var reader = Task.Run(async () =>
+            {
+                var socket = (await (await listener.GetContextAsync()).AcceptWebSocketAsync(null)).WebSocket;
+                await socket.ReceiveAsync(new byte[4096], CancellationToken.None);
+                var reply = Encoding.UTF8.GetBytes("{\"trxType\":\"Sale\",\"ER\":\"" + new string(' ', 1500) + "\",\"RS\":\"00\",\"AM\":\"105000\"}");
+                await socket.SendAsync(reply.AsMemory(0, 1000), WebSocketMessageType.Text, false, CancellationToken.None);
+                await socket.SendAsync(reply.AsMemory(1000), WebSocketMessageType.Text, true, CancellationToken.None);
+            });
+            var sale = await Sale(port);
+            await reader;
+            listener.Stop();
+            Assert.Equal(("00", "105000"), (sale.RS, sale.AM));
         }
 
         [Fact]

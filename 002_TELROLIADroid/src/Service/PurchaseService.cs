@@ -41,10 +41,9 @@ namespace TELROLIA.Droid.Service
             try
             {
 
-                // GetLaunchIntentForPackage returns null when the app is not installed. Copying a
-                // null intent throws, so that case lands in the catch block, not in the "Intent
-                // Not Available" branch.
-                using (var intent = new Intent(Application.Context.PackageManager.GetLaunchIntentForPackage("ir.sep.android.smartpos")))
+                // GetLaunchIntentForPackage returns null when the app is not installed, which
+                // IsAvailable reports as "Intent Not Available".
+                using (var intent = Application.Context.PackageManager.GetLaunchIntentForPackage("ir.sep.android.smartpos"))
                 {
                     IntentIsAvailableUtility iaUtil = new IntentIsAvailableUtility();
 
@@ -153,7 +152,7 @@ namespace TELROLIA.Droid.Service
             {
                 var package = "ir.parsmobiledesign.pmdinterface";
 
-                using (var intent = new Intent(Application.Context.PackageManager.GetLaunchIntentForPackage(package)))
+                using (var intent = Application.Context.PackageManager.GetLaunchIntentForPackage(package))
                 {
 
                     IntentIsAvailableUtility iaUtil = new IntentIsAvailableUtility();
@@ -218,11 +217,16 @@ namespace TELROLIA.Droid.Service
                         // Receive a message from the WebSocket server
                         var receiveBuffer = new ArraySegment<byte>(new byte[1024]);
 
-                        // Only one ReceiveAsync call is made into a 1024-byte buffer. A reply
-                        // longer than that, or sent in several frames, is cut off and will likely
-                        // fail to deserialize.
-                        WebSocketReceiveResult result = await webSocket.ReceiveAsync(receiveBuffer, CancellationToken.None);
-                        string receivedMessage = Encoding.UTF8.GetString(receiveBuffer.Array, 0, result.Count);
+                        // The reply may be longer than the buffer or come in several frames, so it
+                        // is read until the end of the message.
+                        var received = new System.IO.MemoryStream();
+                        WebSocketReceiveResult result;
+                        do
+                        {
+                            result = await webSocket.ReceiveAsync(receiveBuffer, CancellationToken.None);
+                            received.Write(receiveBuffer.Array, 0, result.Count);
+                        } while (!result.EndOfMessage);
+                        string receivedMessage = Encoding.UTF8.GetString(received.ToArray());
 
                         Console.WriteLine("Received message: " + receivedMessage);
 
