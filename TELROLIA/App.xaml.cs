@@ -14,14 +14,14 @@ namespace TELROLIA
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class App : Application
     {
-        public static INavigation Navigation2 { get; set; }
+        public static INavigation Navigation { get; set; }
         public static string Amount { get; set; }
 
         public App()
         {
             InitializeComponent();
             MainPage = new NavigationPage(new MainView());
-            Navigation2 = MainPage.Navigation;
+            Navigation = MainPage.Navigation;
             VersionTracking.Track();
         }
 
@@ -59,27 +59,27 @@ namespace TELROLIA
                                 Post[0].TraceNo = Result.TraceNumber;
                                 Post[0].RefNo = Result.Reference;
                                 Post[0].Pan = Result.MaskedPan;
-                                await Navigation2.PushAsync(new ReceiptView(Post[0]));
+                                await Navigation.PushAsync(new ReceiptView(Post[0]));
                             }
                             else
                             {
                                 StreamService.Writer("Pay", DepositConfirm, true);
-                                await Navigation2.PushAsync(new MainView("ارسال سند با موفقیت انجام نشد. لطفا در قسمت اسناد مجددا تلاش نمایید"));
+                                await Navigation.PushAsync(new MainView("ارسال سند با موفقیت انجام نشد. لطفا در قسمت اسناد مجددا تلاش نمایید"));
                             }
                         }
                         else
                         {
-                            await Navigation2.PushAsync(new MainView());
+                            await Navigation.PushAsync(new MainView());
                         }
                     }
                     else
                     {
-                        await Navigation2.PushAsync(new MainView());
+                        await Navigation.PushAsync(new MainView());
                     }
                 }
                 else
                 {
-                    await Navigation2.PushAsync(new MainView());
+                    await Navigation.PushAsync(new MainView());
                 }
             }
 

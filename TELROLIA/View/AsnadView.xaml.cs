@@ -66,14 +66,14 @@ namespace TELROLIA.View
                     else
                     {
                         await DisplayAlert("اسناد", "سندی یافت نشد", "تایید");
-                        await App.Navigation2.PushAsync(new MainView());
+                        await App.Navigation.PushAsync(new MainView());
                     }
                 }
             }
             else
             {
                 await DisplayAlert("اسناد", "سندی یافت نشد", "تایید");
-                await App.Navigation2.PushAsync(new MainView());
+                await App.Navigation.PushAsync(new MainView());
             }
         }
         async void Pay_ItemTapped(object sender, ItemTappedEventArgs e)
@@ -119,7 +119,7 @@ namespace TELROLIA.View
                             StreamService.Writer("Pay", PayArray, true);
                         }
                     }
-                    await App.Navigation2.PushAsync(new ReceiptView(DepositConfirm_Model[0]));
+                    await App.Navigation.PushAsync(new ReceiptView(DepositConfirm_Model[0]));
                 }
                 else
                 {

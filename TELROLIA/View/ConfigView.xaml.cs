@@ -33,7 +33,7 @@ namespace TELROLIA.View
             base.OnDisappearing();
             // Leaving this page always pushes MainView, and the back button is swallowed below, so
             // returning is done only this way.
-            await App.Navigation2.PushAsync(new MainView());
+            await App.Navigation.PushAsync(new MainView());
         }
         protected override bool OnBackButtonPressed()
         {

@@ -72,7 +72,7 @@ namespace TELROLIA.View
                 {
                     Dismiss(null);
 
-                    await App.Navigation2.PushAsync(new ConfigView());
+                    await App.Navigation.PushAsync(new ConfigView());
                 }
                 else
                 {

@@ -129,7 +129,7 @@ namespace TELROLIA.View
         private async void Config_Clicked(object sender, EventArgs e)
         {
             if (await this.Internet())
-                App.Navigation2.ShowPopup(new LoginView(false));
+                App.Navigation.ShowPopup(new LoginView(false));
         }
         private void Amount_Entry_TextChanged(object sender, TextChangedEventArgs e)
         {
@@ -448,12 +448,12 @@ namespace TELROLIA.View
         {
             if (await this.Internet())
             {
-                await App.Navigation2.PushAsync(new VamInfoView(AcountNumber_Entry.Text));
+                await App.Navigation.PushAsync(new VamInfoView(AcountNumber_Entry.Text));
             }
         }
         private void Exit_Clicked(object sender, EventArgs e)
         {
-            App.Navigation2.ShowPopup(new LoginView(true));
+            App.Navigation.ShowPopup(new LoginView(true));
         }
         /// <summary>
         /// Every server action is gated on this check. Without internet the operator may open the
@@ -479,7 +479,7 @@ namespace TELROLIA.View
             ObservableCollection<SearchModel> search = await SearchService.PostSearchAsync(32, Convert.ToInt64(AcountNumber_Entry.Text), "");
 
             if (SearchService.SearchResult.Result)
-                await App.Navigation2.PushAsync(new SearchView(search));
+                await App.Navigation.PushAsync(new SearchView(search));
             else if (!SearchService.SearchResult.Result && SearchService.SearchResult.ErrorMessage == null)
                 await Toast.ShowToast("حسابی با شماره موبایل / کد ملی وارد شده یافت نشد", 2, this);
             else if (!SearchService.SearchResult.Result && SearchService.SearchResult.ErrorMessage != null)
@@ -489,7 +489,7 @@ namespace TELROLIA.View
         {
             if (await this.Internet())
             {
-                await App.Navigation2.PushAsync(new AsnadView());
+                await App.Navigation.PushAsync(new AsnadView());
             }
         }
     }

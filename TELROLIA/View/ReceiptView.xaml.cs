@@ -72,7 +72,7 @@ namespace TELROLIA.View
             if (Exited)
                 return;
             Exited = true;
-            await App.Navigation2.PushAsync(new MainView());
+            await App.Navigation.PushAsync(new MainView());
         }
     }
 }

@@ -41,7 +41,7 @@ namespace TELROLIA.View
             if (await Internet())
             {
                 SearchResult = e.Item as SearchModel;
-                await App.Navigation2.PushAsync(new MainView());
+                await App.Navigation.PushAsync(new MainView());
             }
         }
 

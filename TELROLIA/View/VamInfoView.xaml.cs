@@ -54,12 +54,12 @@ namespace TELROLIA.View
             {
                 // An empty error message with a failed result is treated as an unreachable server.
                 await Toast.ShowToast("ارتباط با سرور امکان پذیر نیست", 2, this);
-                await App.Navigation2.PopAsync();
+                await App.Navigation.PopAsync();
 			}
 			else if (!VamInfoService.VamInfoResult.Result && !string.IsNullOrEmpty(VamInfoService.VamInfoResult.ErrorMessage))
             {
                 await Toast.ShowToast(VamInfoService.VamInfoResult.ErrorMessage, 2, this);
-                await App.Navigation2.PopAsync();
+                await App.Navigation.PopAsync();
 			}
 		}
 		#endregion _events
