@@ -9,20 +9,20 @@ namespace TELROLIA.View
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LoginView : Xamarin.CommunityToolkit.UI.Views.Popup
     {
-        readonly bool _job;
+        readonly bool _exit;
 
         /// <summary>
-        /// When job is true the popup guards app exit, otherwise the setup screen.
+        /// When exit is true the popup guards app exit, otherwise the setup screen.
         /// </summary>
-        public LoginView(bool job)
+        public LoginView(bool exit)
         {
             InitializeComponent();
 
-            _job = job;
+            _exit = exit;
 
             // The exit mode takes a 3-digit PIN and the setup mode a 6-digit one; MaxLength
             // matches the exact length that PasswordValidation requires.
-            if (_job)
+            if (_exit)
             {
                 Message_Label.Text = "برای خروج لطفا رمز عبور را وارد کنید";
                 Login.Text         = "خروج";
@@ -36,8 +36,8 @@ namespace TELROLIA.View
 
         private void Password_Entry_TextChanged(object sender, TextChangedEventArgs e)
         {
-            // Login stays disabled until the text has exactly the required length, so Loogin only
-            // sees full-length input.
+            // Login stays disabled until the text has exactly the required length, so CheckPassword
+            // only sees full-length input.
             if (PasswordValidation(Password_Entry.Text.ToString()))
             {
                 Login.IsEnabled = true;
@@ -51,9 +51,9 @@ namespace TELROLIA.View
         [Obsolete]
         private async void Login_Clicked(object sender, EventArgs e)
         {
-            if (_job)
+            if (_exit)
             {
-                if (Loogin(Password_Entry.Text.ToString()))
+                if (CheckPassword(Password_Entry.Text.ToString()))
                 {
                     // The popup is dismissed before closing the app or opening the setup page, so
                     // it does not remain over the next screen.
@@ -68,7 +68,7 @@ namespace TELROLIA.View
             }
             else
             {
-                if (Loogin(Password_Entry.Text.ToString()))
+                if (CheckPassword(Password_Entry.Text.ToString()))
                 {
                     Dismiss(null);
 
@@ -88,7 +88,7 @@ namespace TELROLIA.View
 
         internal bool PasswordValidation(string password)
         {
-            if (_job)
+            if (_exit)
             {
                 if (password.Length.Equals(3))
                 {
@@ -110,9 +110,9 @@ namespace TELROLIA.View
             }
         }
 
-        internal bool Loogin(string password)
+        internal bool CheckPassword(string password)
         {
-            if (_job)
+            if (_exit)
             {
                 if (password.Equals("217"))
                 {
