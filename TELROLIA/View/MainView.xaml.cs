@@ -30,7 +30,7 @@ namespace TELROLIA.View
         public static string OrderID { get; set; }
         internal static string AccountNumber { get; set; }
         internal static string AccountName { get; set; }
-        private static string AAccountName { get; set; }
+        private static string FoundAccountName { get; set; }
         private bool Res { get; set; }
         private string POS_Serial { get; set; }
         private static ObservableCollection<SearchByAcountNumberModel> SearchByAcountNumberModel { get; set; }
@@ -48,16 +48,16 @@ namespace TELROLIA.View
             // deposit payload.
             if (File.Exists(System.IO.Path.Combine(AndroidPath.IsPath(".POS"))))
             {
-                (bool flag, ArrayList command2200Result) = StreamService.Reader("POS");
-                if (flag)
+                (bool posRead, ArrayList posFile) = StreamService.Reader("POS");
+                if (posRead)
                 {
-                    POS_Serial = command2200Result[0].ToString();
+                    POS_Serial = posFile[0].ToString();
                     POSSerial.Text = POS_Serial;
                 }
             }
 
-            (bool flag2, ArrayList data) = StreamService.Reader("Config");
-            if (flag2)
+            (bool configRead, ArrayList data) = StreamService.Reader("Config");
+            if (configRead)
                 POSConfig = data;
 
             Version.Text = $"Version : {VersionTracking.CurrentVersion}";
@@ -85,9 +85,9 @@ namespace TELROLIA.View
                 AcountNumber_Entry.Text = string.Empty;
                 AcountNumber_Entry.Focus();
             }
-            // Returning from SearchView leaves a picked result behind. AcountName consumes it and
-            // reports true, which drives an automatic confirm.
-            Res = await this.AcountName();
+            // Returning from SearchView leaves a picked result behind. TakeSearchResult consumes it
+            // and reports true, which drives an automatic confirm.
+            Res = await this.TakeSearchResult();
 
             if (Res)
             {
@@ -160,27 +160,27 @@ namespace TELROLIA.View
                     await Toast.ShowToast("لطفا شماره حساب معتبر وارد کنید", 2, this);
                 else
                 {
-                    (bool flag, ArrayList command2200Result) = StreamService.Reader("Result");
-                    if (flag)
+                    (bool sessionRead, ArrayList session) = StreamService.Reader("Result");
+                    if (sessionRead)
                     {
                         // Index 2 of the Result file holds an expiry time. While it is in the
                         // future the stored configuration is used. Otherwise the configuration is
                         // posted again, and the lookup runs only if that succeeds.
-                        if (Convert.ToDateTime(command2200Result[2].ToString()) > DateTime.Now)
+                        if (Convert.ToDateTime(session[2].ToString()) > DateTime.Now)
                         {
-                            await this.AccountNumberValidarion();
+                            await this.AccountNumberValidation();
                         }
                         else
                         {
                             ConfigService config = new ConfigService();
                             if (await config.PostConfig(POSConfig[0].ToString(), POSConfig[1].ToString(), POSConfig[2].ToString(), POSConfig[3].ToString(), POSConfig[4].ToString(), POSConfig[5].ToString(), POSConfig[6].ToString(), POSConfig[7].ToString(), POSConfig[8].ToString(), this))
-                                await this.AccountNumberValidarion();
+                                await this.AccountNumberValidation();
                         }
-                        string aCCOUNTNUMBER = this.AcountNumber_Entry.Text;
+                        string accountNumber = this.AcountNumber_Entry.Text;
 
                         this.AcountNumber_Entry.Text = string.Empty;
                         this.AcountNumber_Entry.Focus();
-                        this.AcountNumber_Entry.Text = aCCOUNTNUMBER;
+                        this.AcountNumber_Entry.Text = accountNumber;
                         await this.Visible();
 
                         this.Amount_Entry.Focus();
@@ -262,7 +262,7 @@ namespace TELROLIA.View
         /// Consumes the account picked in SearchView. Returns true only when a name is ready for
         /// Visible.
         /// </summary>
-        private async Task<bool> AcountName()
+        private async Task<bool> TakeSearchResult()
         {
             if (SearchView.SearchResult != null)
             {
@@ -283,7 +283,7 @@ namespace TELROLIA.View
                     }
                 }
 
-                AAccountName = SearchView.SearchResult.CustName + " (" + SearchView.SearchResult.AccName + ")";
+                FoundAccountName = SearchView.SearchResult.CustName + " (" + SearchView.SearchResult.AccName + ")";
                 // Cleared so the same pick is used only once on later appearances.
                 SearchView.SearchResult = null;
                 return true;
@@ -311,7 +311,7 @@ namespace TELROLIA.View
                 await Toast.ShowToast(VamService.VamResult.ErrorMessage, 2, this);
             return (amount, date);
         }
-        private async Task AccountNumberValidarion()
+        private async Task AccountNumberValidation()
         {
             // Request 86 looks up the holder by account or loan number.
             SearchByAcountNumberModel = await SearchByAcountNumberService.PostSearchByAcountNumber(86, Convert.ToInt64(AcountNumber_Entry.Text), "");
@@ -328,13 +328,13 @@ namespace TELROLIA.View
                     else
                     {
                         // A loan with no readable balance clears the number and leaves
-                        // AAccountName unset, so Visible keeps the page in lookup mode.
+                        // FoundAccountName unset, so Visible keeps the page in lookup mode.
                         AcountNumber_Entry.Text = string.Empty;
                         return;
                     }
                     AcountNumber_Entry.Focus();
                 }
-                AAccountName = SearchByAcountNumberModel[0].CustName + " (" + SearchByAcountNumberModel[0].AccName + ")";
+                FoundAccountName = SearchByAcountNumberModel[0].CustName + " (" + SearchByAcountNumberModel[0].AccName + ")";
             }
             else if (!SearchByAcountNumberService.SearchByAcountNumberResult.Result && string.IsNullOrEmpty(SearchByAcountNumberService.SearchByAcountNumberResult.ErrorMessage))
             {
@@ -343,10 +343,10 @@ namespace TELROLIA.View
                 // national ID or mobile search. The same config-expiry check applies first.
                 if (this.AcountNumber_Entry.Text.Trim().Replace(" ", "").Length == 10 || this.AcountNumber_Entry.Text.Trim().Replace(" ", "").Length == 11)
                 {
-                    (bool flag, ArrayList command2200Result) = StreamService.Reader("Result");
-                    if (flag)
+                    (bool sessionRead, ArrayList session) = StreamService.Reader("Result");
+                    if (sessionRead)
                     {
-                        if (Convert.ToDateTime(command2200Result[2].ToString()) > DateTime.Now)
+                        if (Convert.ToDateTime(session[2].ToString()) > DateTime.Now)
                         {
                             await this.PostSearch();
                         }
@@ -368,21 +368,20 @@ namespace TELROLIA.View
             }
             else if (!SearchByAcountNumberService.SearchByAcountNumberResult.Result && !string.IsNullOrEmpty(SearchByAcountNumberService.SearchByAcountNumberResult.ErrorMessage))
             {
-                // Kept in place
                 this.AcountName_Entry.Text = null;
                 await Toast.ShowToast(SearchByAcountNumberService.SearchByAcountNumberResult.ErrorMessage.ToString(), 2, this);
             }
         }
         /// <summary>
         /// Switches the page to payment mode only when a holder name was found. It consumes
-        /// AAccountName, so a failed lookup changes nothing.
+        /// FoundAccountName, so a failed lookup changes nothing.
         /// </summary>
         private Task Visible()
         {
-            if (!string.IsNullOrEmpty(AAccountName))
+            if (!string.IsNullOrEmpty(FoundAccountName))
             {
-                AcountName_Entry.Text = AAccountName;
-                AAccountName = null;
+                AcountName_Entry.Text = FoundAccountName;
+                FoundAccountName = null;
                 Confirm_Button.IsVisible = false;
                 Asnad_ImageButton.IsVisible = false;
                 Config_ImageButton.IsVisible = false;
