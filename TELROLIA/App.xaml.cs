@@ -182,15 +182,15 @@ namespace TELROLIA
                 string rawData = data.Extras.GetString("PaymentResult");
                 Result = new PurchaseModel
                 {
-                    Success = (Convert.ToInt32(Numeric.JsonObject(rawData, "resultCode")) == 0 ? "OK" : ""),
-                    TerminalNo = Numeric.JsonObject(rawData, "terminalID"),
-                    PosSerial = Numeric.JsonObject(rawData, "terminalID"),
-                    TraceNumber = Numeric.JsonObject(rawData, "retrievalReferencedNumber"),
-                    Reference = Numeric.JsonObject(rawData, "referenceID"),
-                    Amount = Numeric.JsonObject(rawData, "transactionAmount"),
-                    TxnDate = Numeric.JsonObject(rawData, "dateOfTransaction"),
-                    MaskedPan = Numeric.JsonObject(rawData, "maskedCardNumber"),
-                    result = Numeric.JsonObject(rawData, "resultCode"),
+                    Success = (Convert.ToInt32(Numeric.JsonValue(rawData, "resultCode")) == 0 ? "OK" : ""),
+                    TerminalNo = Numeric.JsonValue(rawData, "terminalID"),
+                    PosSerial = Numeric.JsonValue(rawData, "terminalID"),
+                    TraceNumber = Numeric.JsonValue(rawData, "retrievalReferencedNumber"),
+                    Reference = Numeric.JsonValue(rawData, "referenceID"),
+                    Amount = Numeric.JsonValue(rawData, "transactionAmount"),
+                    TxnDate = Numeric.JsonValue(rawData, "dateOfTransaction"),
+                    MaskedPan = Numeric.JsonValue(rawData, "maskedCardNumber"),
+                    result = Numeric.JsonValue(rawData, "resultCode"),
                 };
             }
             #endregion

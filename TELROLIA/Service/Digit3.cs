@@ -9,9 +9,9 @@ namespace TELROLIA.Service
     static class Digit3
     {
         #region digit
-        internal static string Digit(string s, string Camma)
+        internal static string Digit(string s, string comma)
         {
-            string e = "";
+            string fraction = "";
             if (s == null || s == "")
             {
                 s = "0";
@@ -19,17 +19,17 @@ namespace TELROLIA.Service
 
             if (s.IndexOf(".") != -1)
             {
-                e = s.Substring(s.IndexOf("."), s.Length - s.IndexOf("."));
+                fraction = s.Substring(s.IndexOf("."), s.Length - s.IndexOf("."));
                 s = s.Substring(0, s.IndexOf("."));
-                while (e != "")
+                while (fraction != "")
                 {
-                    if (e[e.Length - 1] != '0' && e[e.Length - 1] != '.')
+                    if (fraction[fraction.Length - 1] != '0' && fraction[fraction.Length - 1] != '.')
                     {
                         break;
                     }
                     else
                     {
-                        e = e.Substring(0, e.Length - 1);
+                        fraction = fraction.Substring(0, fraction.Length - 1);
                     }
                 }
             }
@@ -39,23 +39,23 @@ namespace TELROLIA.Service
 
             if (s == "")
                 return ("");
-            string lag = "";
+            string sign = "";
 
 
             if (s.Substring(0, 1) == "-")
             {
-                lag = "-";
+                sign = "-";
                 s = s.Substring(1, s.Length - 1);
             }
 
             s = s.Trim();
             int len = s.Length;
             for (int i = 1; i <= (len - 1) / 3; i++)
-                s = s.Insert(len + 1 - (i * 3) - 1, Camma);
+                s = s.Insert(len + 1 - (i * 3) - 1, comma);
 
             while (s.Length > 1 && s[0] == '0' || s[0] == ',')
                 s = s.Substring(1, s.Length - 1).Trim();
-            return (lag + s + e);
+            return (sign + s + fraction);
         }
         #endregion
     }
@@ -73,19 +73,15 @@ namespace TELROLIA.Service
             return true;
         }
 
-        public static string JsonObject(string txt, string P)
+        public static string JsonValue(string txt, string name)
         {
-            if (txt.IndexOf(P) == -1)
+            if (txt.IndexOf(name) == -1)
                 return "";
 
             txt += ",";
-            txt.IndexOf(",", txt.IndexOf(P));
-            {
-                var s = txt;
-                var startcopy2 = txt.IndexOf(P);
-                txt = s.Substring(startcopy2, txt.IndexOf(",", txt.IndexOf(P)) - startcopy2);
-            }
-            txt = txt.Replace(P, "");
+            var start = txt.IndexOf(name);
+            txt = txt.Substring(start, txt.IndexOf(",", start) - start);
+            txt = txt.Replace(name, "");
             txt = txt.Replace(":", "");
             txt = txt.Replace("\\\"", "");
             txt = txt.Replace("\"", "");
@@ -108,7 +104,7 @@ namespace TELROLIA.Service
 
             try
             {
-                sw = new StreamWriter(AndroidPath.IsPath(fileName), append, System.Text.Encoding.UTF8);
+                sw = new StreamWriter(AndroidPath.GetPath(fileName), append, System.Text.Encoding.UTF8);
 
                 foreach (string strText in text)
                 {
@@ -143,7 +139,7 @@ namespace TELROLIA.Service
             try
             {
                 strText = new System.Collections.ArrayList();
-                file = new StreamReader(AndroidPath.IsPath(fileName), System.Text.Encoding.UTF8);
+                file = new StreamReader(AndroidPath.GetPath(fileName), System.Text.Encoding.UTF8);
 
                 while (!file.EndOfStream)
                 {

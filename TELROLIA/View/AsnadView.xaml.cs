@@ -31,7 +31,7 @@ namespace TELROLIA.View
         async void PayLoad()
         {
             model.Clear();
-            if (File.Exists(AndroidPath.IsPath(".Pay")))
+            if (File.Exists(AndroidPath.GetPath(".Pay")))
             {
                 (bool IsTrue, ArrayList ArrList) = StreamService.Reader("Pay");
                 if (IsTrue)
@@ -99,7 +99,7 @@ namespace TELROLIA.View
                     // The file is rebuilt from the in-memory list: deleted first, then every
                     // payment except the tapped one is appended back. A payment that shares the
                     // tapped OrderID is dropped too, since entries are matched only by OrderID.
-                    File.Delete(AndroidPath.IsPath(".Pay"));
+                    File.Delete(AndroidPath.GetPath(".Pay"));
                     for (int Index_Model = 0; Index_Model < model.Count; Index_Model++)
                     {
                         if (!SelectedItemMenu.OrderID.Equals(model[Index_Model].OrderID))
@@ -149,7 +149,7 @@ namespace TELROLIA.View
         private void MenuItem_Clicked(object sender, EventArgs e)
         {
             PayModel SelectedItemMenu = (sender as MenuItem).CommandParameter as PayModel;
-            File.Delete(AndroidPath.IsPath(".Pay"));
+            File.Delete(AndroidPath.GetPath(".Pay"));
             for (int Index_Model = 0; Index_Model < model.Count; Index_Model++)
             {
                 if (!SelectedItemMenu.OrderID.Equals(model[Index_Model].OrderID))

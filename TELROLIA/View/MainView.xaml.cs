@@ -46,7 +46,7 @@ namespace TELROLIA.View
 
             // The first field of the POS file is the terminal serial. It is appended to every
             // deposit payload.
-            if (File.Exists(System.IO.Path.Combine(AndroidPath.IsPath(".POS"))))
+            if (File.Exists(AndroidPath.GetPath(".POS")))
             {
                 (bool posRead, ArrayList posFile) = StreamService.Reader("POS");
                 if (posRead)

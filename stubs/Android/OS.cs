@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Android.OS
 {
-    public enum BuildVersionCodes { NMr1 = 25 }
+    public enum BuildVersionCodes { NMr1 = 25, S = 31 }
 
     public class Build
     {

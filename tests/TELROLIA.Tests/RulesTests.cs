@@ -26,12 +26,12 @@ namespace TELROLIA.Tests
         public void IsNumeric_accepts_digits_only(string text, bool numeric) => Assert.Equal(numeric, text.IsNumeric());
 
         [Fact]
-        public void JsonObject_reads_a_terminal_result_field()
+        public void JsonValue_reads_a_terminal_result_field()
         {
             var result = "{\"resultCode\":0,\"terminalID\":\"21004512\",\"maskedCardNumber\":\"603799******1235\"}";
-            Assert.Equal("0", Numeric.JsonObject(result, "resultCode"));
-            Assert.Equal("603799******1235", Numeric.JsonObject(result, "maskedCardNumber"));
-            Assert.Equal("", Numeric.JsonObject(result, "referenceID"));
+            Assert.Equal("0", Numeric.JsonValue(result, "resultCode"));
+            Assert.Equal("603799******1235", Numeric.JsonValue(result, "maskedCardNumber"));
+            Assert.Equal("", Numeric.JsonValue(result, "referenceID"));
         }
 
         [Fact]
