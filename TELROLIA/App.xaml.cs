@@ -48,7 +48,7 @@ namespace TELROLIA
                             var Description = MainView.POSConfig[4].ToString();
                             var DepositConfirm = new string[] { MainView.AccountNumber, MainView.AccountName, Description, Amount, MainView.OrderID, Result.RRN, Result.TraceNumber, Result.MaskedPan, Result.PosSerial };
                             /********Post Deposite********/
-                            var Post = await DepositConfirmService.PostDepositAnnouncement(201, Convert.ToInt64(DepositConfirm[0]), DepositConfirm[2] + ';' + DepositConfirm[3] + ';' + DepositConfirm[4] + ';' + DepositConfirm[5] + ';' + DepositConfirm[6] + ';' + DepositConfirm[7] + ';' + DepositConfirm[8]);
+                            var Post = await DepositConfirmService.PostDepositConfirm(201, Convert.ToInt64(DepositConfirm[0]), DepositConfirm[2] + ';' + DepositConfirm[3] + ';' + DepositConfirm[4] + ';' + DepositConfirm[5] + ';' + DepositConfirm[6] + ';' + DepositConfirm[7] + ';' + DepositConfirm[8]);
                             if (DepositConfirmService.DepositConfirmResult.Result)
                             {
                                 var PersianDate = new Service.Calendar();

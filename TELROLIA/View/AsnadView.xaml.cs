@@ -85,7 +85,7 @@ namespace TELROLIA.View
                 PayModel SelectedItemMenu = e.Item as PayModel;
                 // The payment fields are joined with ';' in the same order as the saved file, with
                 // the displayed commas removed from Amount.
-                ObservableCollection<API.Model.DepositConfirmModel> DepositConfirm_Model = await API.Service.DepositConfirmService.PostDepositAnnouncement(201, Convert.ToInt64(SelectedItemMenu.AccountNumber), SelectedItemMenu.Pos + ";" + SelectedItemMenu.Amount.Replace(",", "") + ";" + SelectedItemMenu.OrderID + ";" + SelectedItemMenu.RRN + ";" + SelectedItemMenu.TraceNumber + ";" + SelectedItemMenu.MaskedPan + ";" + SelectedItemMenu.PosSerial);
+                ObservableCollection<API.Model.DepositConfirmModel> DepositConfirm_Model = await API.Service.DepositConfirmService.PostDepositConfirm(201, Convert.ToInt64(SelectedItemMenu.AccountNumber), SelectedItemMenu.Pos + ";" + SelectedItemMenu.Amount.Replace(",", "") + ";" + SelectedItemMenu.OrderID + ";" + SelectedItemMenu.RRN + ";" + SelectedItemMenu.TraceNumber + ";" + SelectedItemMenu.MaskedPan + ";" + SelectedItemMenu.PosSerial);
                 // Success is read from the service's result flag, not from the returned
                 // collection; only the first element of that collection is filled in and shown as
                 // the receipt.

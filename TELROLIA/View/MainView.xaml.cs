@@ -221,7 +221,7 @@ namespace TELROLIA.View
 
                     // Request 632 returns the fee for this amount. The payload is
                     // semicolon-separated: name;amount;0;holder;description;;serial.
-                    string Karmozd = await DepositAnnouncementService.getKarmozdModel(632, Convert.ToInt64(AcountNumber_Entry.Text), posName + ";" + Amount_Entry.Text.Replace(",", "") + ";0;" + AcountName_Entry.Text + ";" + Des_Entry.Text + ";;" + POS_Serial);
+                    string Karmozd = await DepositAnnouncementService.GetKarmozd(632, Convert.ToInt64(AcountNumber_Entry.Text), posName + ";" + Amount_Entry.Text.Replace(",", "") + ";0;" + AcountName_Entry.Text + ";" + Des_Entry.Text + ";;" + POS_Serial);
 
                     long Mainamount = Convert.ToInt64(Amount_Entry.Text.Replace(",", ""));
                     // Prefixing "0" makes an empty fee parse as zero. For example, a fee of "5000"

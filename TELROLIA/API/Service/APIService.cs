@@ -42,16 +42,16 @@ namespace TELROLIA.API.Service
                     var strAPIModel = JsonConvert.SerializeObject(APIModel);
                     var httpContent = new StringContent(strAPIModel, Encoding.UTF8, "application/json");
 
-                    HttpResponseMessage Json = null;
+                    HttpResponseMessage response = null;
 
-                    async Task<HttpResponseMessage> hh() { Json = await httpClient.PostAsync("MobileBank/", httpContent); return Json; }
+                    async Task<HttpResponseMessage> Post() { response = await httpClient.PostAsync("MobileBank/", httpContent); return response; }
 
 
 #pragma warning disable CS0618 // Type or member is obsolete
-                    await Task.WhenAny(Task.Run(hh), Task.Delay(TimeSpan.FromSeconds(9)));
+                    await Task.WhenAny(Task.Run(Post), Task.Delay(TimeSpan.FromSeconds(9)));
 #pragma warning restore CS0618 // Type or member is obsolete
 
-                    APIModel._String = Json?.Content.ReadAsStringAsync().Result.ToString();
+                    APIModel._String = response?.Content.ReadAsStringAsync().Result;
 
                     if (APIModel._String != null)
                     {
@@ -112,7 +112,7 @@ namespace TELROLIA.API.Service
             var httpContent = new StringContent(strAPIModel, Encoding.UTF8, "application/json");
 
             var result = await httpClient.PostAsync("ImageResid/", httpContent);
-            string Base64String = result.Content.ReadAsStringAsync().Result.ToString();
+            string Base64String = result.Content.ReadAsStringAsync().Result;
 
             return Base64String;
         }

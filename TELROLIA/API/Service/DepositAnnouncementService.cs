@@ -57,7 +57,7 @@ namespace TELROLIA.API.Service
         }
 
         [Obsolete]
-        internal async static Task<string> getKarmozdModel(Int32 CommandNo, long AccountNo, string Param1)
+        internal async static Task<string> GetKarmozd(Int32 CommandNo, long AccountNo, string Param1)
         {
             var APIResultPost = await APIService.APIPost(CommandNo, AccountNo, Param1);
             var KarmozdModel = JsonConvert.DeserializeObject<ObservableCollection<KarmozdModel>>(APIResultPost?._String ?? "");

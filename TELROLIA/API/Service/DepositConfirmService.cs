@@ -14,7 +14,7 @@ namespace TELROLIA.API.Service
 
         #pragma warning disable CS0618 // Type or member is obsolete
         [Obsolete]
-        internal async static Task<ObservableCollection<DepositConfirmModel>> PostDepositAnnouncement(Int32 CommandNo, long AccountNo, string Param1)
+        internal async static Task<ObservableCollection<DepositConfirmModel>> PostDepositConfirm(Int32 CommandNo, long AccountNo, string Param1)
         {
             ObservableCollection<DepositConfirmModel> DepositConfirmModel = null;
 
