@@ -2,7 +2,6 @@ using Android.Content;
 using Android.Runtime;
 using TELROLIA.Droid.Service;
 using TELROLIA.Model;
-using System;
 
 namespace TELROLIA.Droid
 {
@@ -13,7 +12,7 @@ namespace TELROLIA.Droid
     public class OnActivityResultUtility
     {
        /// <summary>
-       /// Returns the numeric result code as a string, for example "0" for Ok or "-1" for Canceled,
+       /// Returns the numeric result code as a string, for example "-1" for Ok or "0" for Canceled,
        /// or (null, null) when the result is not one handled here.
        /// </summary>
        public (string result, Intent data) GetOnActivityResult(int requestCode, [GeneratedEnum] Android.App.Result resultCode, Intent data)
@@ -30,17 +29,17 @@ namespace TELROLIA.Droid
             // "Purchase" action. Canceled and custom negative codes therefore reach the mappers.
             if (requestCode == 666 && data.GetStringExtra("action") == "Purchase")
             {
-                // Parsing the enum's own name back gives its underlying integer. Result.Ok becomes
-                // "0", so the mappers' switch cases match these strings.
-                return (((int)Enum.Parse(resultCode.GetType(), resultCode.ToString())).ToString(), data);
+                // The code's underlying integer as text: 0 (Result.Canceled) becomes "0", so the
+                // mappers' switch cases match these strings.
+                return (((int)resultCode).ToString(), data);
             }
             else if (requestCode == 44 && resultCode == Android.App.Result.Ok)
             {
-                return (((int)Enum.Parse(resultCode.GetType(), resultCode.ToString())).ToString(), data);
+                return (((int)resultCode).ToString(), data);
             }
             else if (requestCode == 2 && resultCode == Android.App.Result.Ok)
             {
-                return (((int)Enum.Parse(resultCode.GetType(), resultCode.ToString())).ToString(), data);
+                return (((int)resultCode).ToString(), data);
             }
             else
                 return (null, null);

@@ -38,7 +38,7 @@ namespace TELROLIA.View
         {
             // Login stays disabled until the text has exactly the required length, so CheckPassword
             // only sees full-length input.
-            if (PasswordValidation(Password_Entry.Text.ToString()))
+            if (PasswordValidation(Password_Entry.Text))
             {
                 Login.IsEnabled = true;
             }
@@ -53,7 +53,7 @@ namespace TELROLIA.View
         {
             if (_exit)
             {
-                if (CheckPassword(Password_Entry.Text.ToString()))
+                if (CheckPassword(Password_Entry.Text))
                 {
                     // The popup is dismissed before closing the app or opening the setup page, so
                     // it does not remain over the next screen.
@@ -68,7 +68,7 @@ namespace TELROLIA.View
             }
             else
             {
-                if (CheckPassword(Password_Entry.Text.ToString()))
+                if (CheckPassword(Password_Entry.Text))
                 {
                     Dismiss(null);
 

@@ -254,7 +254,7 @@ namespace TELROLIA.View
                             await Toast.ShowToast(data[0].Column1.ToString(), 2, this);
                     }
                     else if (!DepositAnnouncementService.DepositAnnouncementResult.Result && !string.IsNullOrEmpty(DepositAnnouncementService.DepositAnnouncementResult.ErrorMessage))
-                        await Toast.ShowToast(DepositAnnouncementService.DepositAnnouncementResult.ErrorMessage.ToString(), 2, this);
+                        await Toast.ShowToast(DepositAnnouncementService.DepositAnnouncementResult.ErrorMessage, 2, this);
                 }
             }
         }
@@ -369,7 +369,7 @@ namespace TELROLIA.View
             else if (!SearchByAcountNumberService.SearchByAcountNumberResult.Result && !string.IsNullOrEmpty(SearchByAcountNumberService.SearchByAcountNumberResult.ErrorMessage))
             {
                 this.AcountName_Entry.Text = null;
-                await Toast.ShowToast(SearchByAcountNumberService.SearchByAcountNumberResult.ErrorMessage.ToString(), 2, this);
+                await Toast.ShowToast(SearchByAcountNumberService.SearchByAcountNumberResult.ErrorMessage, 2, this);
             }
         }
         /// <summary>
@@ -482,7 +482,7 @@ namespace TELROLIA.View
             else if (!SearchService.SearchResult.Result && SearchService.SearchResult.ErrorMessage == null)
                 await Toast.ShowToast("حسابی با شماره موبایل / کد ملی وارد شده یافت نشد", 2, this);
             else if (!SearchService.SearchResult.Result && SearchService.SearchResult.ErrorMessage != null)
-                await Toast.ShowToast(SearchService.SearchResult.ErrorMessage.ToString(), 2, this);
+                await Toast.ShowToast(SearchService.SearchResult.ErrorMessage, 2, this);
         }
         private async void Asnad_Clicked(object sender, EventArgs e)
         {

@@ -8,7 +8,7 @@ namespace TELROLIA.API.Model
         private string Hr = "000000";
         public string Column2
         {
-            set { Hr = value.ToString().PadLeft(6, '0'); }
+            set { Hr = value.PadLeft(6, '0'); }
             get { return Hr.Substring(0, 2) + ":" + Hr.Substring(2, 2) + ":" + Hr.Substring(4, 2); }
         }
         public string Date { set; get; }

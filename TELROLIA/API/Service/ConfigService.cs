@@ -30,7 +30,6 @@ namespace TELROLIA.API.Service
                 var result = await httpClient.PostAsync("Loginpos", httpContent);
                 string json = result.Content.ReadAsStringAsync().Result;
 
-                ConfigGetModel = new ConfigGetModel();
                 ConfigGetModel = JsonConvert.DeserializeObject<ConfigGetModel>(json);
                 if (!string.IsNullOrEmpty(ConfigGetModel.token))
                 {

@@ -25,7 +25,7 @@ namespace TELROLIA.API.Service
                 if (!string.IsNullOrEmpty(APIResultPost._String))
                 {
                     DepositConfirmModel = JsonConvert.DeserializeObject<ObservableCollection<DepositConfirmModel>>(APIResultPost._String);
-                    if ((!string.IsNullOrEmpty(DepositConfirmModel[0].Column1)) && (!DepositConfirmModel[0].Column2.ToString().Equals("00:00:00")))
+                    if ((!string.IsNullOrEmpty(DepositConfirmModel[0].Column1)) && (!DepositConfirmModel[0].Column2.Equals("00:00:00")))
                     {
                         
                         DepositConfirmResult = null;
@@ -34,7 +34,7 @@ namespace TELROLIA.API.Service
                             Result = true
                         };
                     }
-                    else if ((string.IsNullOrEmpty(DepositConfirmModel[0].Column1)) || (DepositConfirmModel[0].Column2.ToString().Equals("00:00:00")))
+                    else if ((string.IsNullOrEmpty(DepositConfirmModel[0].Column1)) || (DepositConfirmModel[0].Column2.Equals("00:00:00")))
                     {
                         DepositConfirmResult = null;
                         DepositConfirmResult = new DepositConfirmResult
