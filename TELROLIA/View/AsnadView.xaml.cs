@@ -33,14 +33,14 @@ namespace TELROLIA.View
             model.Clear();
             if (File.Exists(AndroidPath.GetPath(".Pay")))
             {
-                (bool IsTrue, ArrayList ArrList) = StreamService.Reader("Pay");
-                if (IsTrue)
+                (bool IsRead, ArrayList ArrList) = StreamService.Reader("Pay");
+                if (IsRead)
                 {
                     // A count that is not a multiple of nine cannot be split into whole payments,
                     // so the list is treated as empty rather than partly shown.
                     if (ArrList.Count % 9 == 0)
                     {
-                        for (int Operator = ArrList.Count / 9, IndexPay = 1; IndexPay <= Operator; IndexPay++)
+                        for (int PayCount = ArrList.Count / 9, IndexPay = 1; IndexPay <= PayCount; IndexPay++)
                         {
                             // Each saved payment occupies nine consecutive entries; for IndexPay =
                             // 2 the positions are 9 through 17, in the field order used by the

@@ -1,4 +1,3 @@
-using System.CodeDom.Compiler;
 using System.Collections.ObjectModel;
 using TELROLIA.API.Model;
 using TELROLIA.API.Service;
