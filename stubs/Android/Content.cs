@@ -41,12 +41,6 @@ namespace Android.Content
         public Intent() { }
         public Intent(string action) { Action = action; }
         public Intent(Context packageContext, Type type) { Component = new ComponentName(packageContext.PackageName, type.FullName); }
-        public Intent(Intent o)
-        {
-            if (o == null) throw new Java.Lang.NullPointerException("Attempt to copy a null Intent");
-            Action = o.Action; Component = o.Component; Flags = o.Flags;
-            foreach (var pair in o.Extras.Values) Extras.Values[pair.Key] = pair.Value;
-        }
 
         public string Action { get; set; }
         public ComponentName Component { get; private set; }

@@ -6,11 +6,6 @@ namespace Java.Lang
         public Exception() { }
         public Exception(string message) : base(message) { }
     }
-
-    public class NullPointerException : Exception
-    {
-        public NullPointerException(string message) : base(message) { }
-    }
 }
 
 namespace Android.Runtime
